@@ -35,9 +35,9 @@ public class BackgroundManager : MonoBehaviour {
 				NGUITools.SetActiveSelf(this.menuManager.homePanel, true);
 			}
 			if(this.menuManager.gamePanel.activeSelf == true) {
-				// Leaving the game by back key only works in start or moving state, and the game
+				// Leaving the game by back key only works in playing or moving state, and the game
 				// is saved before the panel closes.
-				if(this.gameManager.gameStatus != GameManager.GameStatus.start && this.gameManager.gameStatus != GameManager.GameStatus.moving) {
+				if(this.gameManager.gameStatus != GameManager.GameStatus.playing && this.gameManager.gameStatus != GameManager.GameStatus.moving) {
 					return;
 				}
 				this.gameManager.saveGame();

@@ -37,7 +37,7 @@ public abstract class BaseGamePlay{
 	//  current move count
 	protected int move;
 
-	protected SpriteAnimationCollection effectCollection;
+	protected EffectCollection effectCollection;
 	protected SelectedEffectCollection selectedEffectCollection;
 
 	//  current board type
@@ -93,7 +93,7 @@ public abstract class BaseGamePlay{
 		// The constructor reads managers from components, so the game manager object and the main
 		// camera must already carry them.
 		gameManager = gameManagerObject;
-		effectCollection = gameManager.gameObject.GetComponent<SpriteAnimationCollection>();
+		effectCollection = gameManager.gameObject.GetComponent<EffectCollection>();
 		selectedEffectCollection = gameManager.gameObject.GetComponent<SelectedEffectCollection>();
 		menuManager =  Camera.main.gameObject.GetComponent<MenuManager>();
 		soundManager = Camera.main.gameObject.GetComponent<SoundManager>();

@@ -22,7 +22,7 @@ public class GameManager : MonoBehaviour {
 	private RaycastHit hit;
 
 	private BaseGamePlay gamePlay;
-	private SpriteAnimationCollection effectCollection;
+	private EffectCollection effectCollection;
     private SelectedEffectCollection selectedCollection;
 	private GameMode mGameMode;
     private BoardType mBoardType;
@@ -73,14 +73,14 @@ public class GameManager : MonoBehaviour {
 
 		scoreLabel = gameHeader.transform.FindChild ("ScoreWrapper").FindChild ("ScoreLabel").gameObject.GetComponent<UILabel> ();
 
-        effectCollection = gameObject.GetComponent<SpriteAnimationCollection>();
+        effectCollection = gameObject.GetComponent<EffectCollection>();
         effectCollection.setContainer (gameBoard.transform.FindChild ("BoardTiles").gameObject);
 		effectCollection.setSize (2);
 
 		selectedCollection = gameObject.GetComponent<SelectedEffectCollection> ();
 		selectedCollection.setContainer (gameBoard.transform.FindChild ("BoardTiles").gameObject);
 
-        gameObject.transform.FindChild ("admob").gameObject.GetComponent<AdMobPlugin> ();
+        admobPlugin = gameObject.transform.FindChild ("admob").gameObject.GetComponent<AdMobPlugin> ();
     }
 
     void OnEnable() {
