@@ -204,18 +204,21 @@ public class JobTests : GameTest
 	[Fact]
 	public void SoundTogglesBothButtonsAndIsSaved()
 	{
-		Program.Run(0.1f);
-		Tap("sound");
-		Assert.Equal("icon_sound_off", Sprite("Panel - Home/HomeSetting/SoundButton"));
-		Assert.Equal("icon_sound_off", Sprite("Panel - Dialog/Setting/SoundButton"));
-		Assert.False(On<SettingManager>().getSound());
-		output.GetStringBuilder().Clear();
 		Continue(GameMode.EASY, BoardType.FOUR4x4, 0, Cells(16, 0, 1));
 		Tap("pause");
-		Assert.DoesNotContain("[sound]", output.ToString());
 		Tap("sound");
-		Assert.Equal("icon_sound_on", Sprite("Panel - Dialog/Setting/SoundButton"));
+		Assert.Equal("icon_sound_off", Sprite("Panel - Dialog/Setting/SoundButton"));
+		Assert.Equal("icon_sound_off", Sprite("Panel - Home/HomeSetting/SoundButton"));
+		Assert.False(On<SettingManager>().getSound());
+		output.GetStringBuilder().Clear();
+		Tap("resume");
+		Tile(3);
+		Assert.DoesNotContain("[sound]", output.ToString());
+		Tap("pause");
+		Tap("quit_level");
+		Tap("sound");
 		Assert.Equal("icon_sound_on", Sprite("Panel - Home/HomeSetting/SoundButton"));
+		Assert.Equal("icon_sound_on", Sprite("Panel - Dialog/Setting/SoundButton"));
 		Assert.True(On<SettingManager>().getSound());
 	}
 
