@@ -171,9 +171,9 @@ public static class GameScene
 	{
 		foreach (string name in path.Split('/'))
 		{
-			Transform found = parent?.transform.FindChild(name);
+			Transform found = parent.transform.FindChild(name);
 			GameObject child = found ? found.gameObject : new GameObject(name);
-			if (!found && parent)
+			if (!found)
 				child.transform.parent = parent.transform;
 			parent = child;
 		}
@@ -198,8 +198,8 @@ public static class GameScene
 
 	static void Loading(GameObject parent)
 	{
+		Child(parent, "Loading", false);
 		Child(parent, "Loading/Icon").AddComponent<UISprite>().spriteName = "icon_loading";
-		parent.transform.FindChild("Loading").gameObject.SetActive(false);
 		Child(parent, "Loaded", false).AddComponent<UISprite>().spriteName = "icon_loaded";
 	}
 }

@@ -78,10 +78,12 @@ public static class Program
 
 	public static GameObject Tile(string index)
 	{
-		Transform tiles = GameScene.uiRoot.transform.FindChild("Panel - Game").FindChild("GameBoard").FindChild("ColliderTiles");
-		Transform tile = tiles.FindChild(index);
+		Transform tile = GameBoard("ColliderTiles").FindChild(index);
 		return tile && tile.gameObject.activeInHierarchy ? tile.gameObject : null;
 	}
+
+	static Transform GameBoard(string child) =>
+		GameScene.uiRoot.transform.FindChild("Panel - Game").FindChild("GameBoard").FindChild(child);
 
 	// Stands in for the renderer: each shown widget and button by its path, then the board.
 	public static string Screen()
@@ -122,7 +124,7 @@ public static class Program
 	// The board as rows of tile levels read from the tiles' sprites, 0 where no tile is shown.
 	public static string Board()
 	{
-		Transform tiles = GameScene.uiRoot.transform.FindChild("Panel - Game").FindChild("GameBoard").FindChild("BoardTiles");
+		Transform tiles = GameBoard("BoardTiles");
 		int count = 0;
 		while (tiles.FindChild(count.ToString()))
 			count++;

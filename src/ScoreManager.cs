@@ -58,7 +58,7 @@ public class ScoreManager : MonoBehaviour {
 	}
 
 	private bool isSignedIn () {
-		return isEnableGPG && Social.Active != null && Social.localUser.authenticated;
+		return isEnableGPG && Social.localUser.authenticated;
 	}
 
 	private void unlockSteps (string prefix, int[] steps, int value) {

@@ -15,22 +15,12 @@ public class SettingManager : MonoBehaviour {
 	private const string SAVE_MODE_KEY = "save_gameMode";
 	private const string SAVE_BOARD_KEY = "save_boardType";
 
-	private bool sound = true;
-
-	void Awake () {
-		sound = PlayerPrefs.GetInt (SOUND_KEY, 1) == 1;
-	}
-
-	// isReload reads the saved setting again; false gives the one held since the last read or set.
+	// Both forms read the saved setting: the menu calls getSound (), the pause dialog getSound (false).
 	public bool getSound (bool isReload = true) {
-		if (isReload) {
-			sound = PlayerPrefs.GetInt (SOUND_KEY, 1) == 1;
-		}
-		return sound;
+		return PlayerPrefs.GetInt (SOUND_KEY, 1) == 1;
 	}
 
 	public void setSound (bool status) {
-		sound = status;
 		PlayerPrefs.SetInt (SOUND_KEY, status ? 1 : 0);
 	}
 

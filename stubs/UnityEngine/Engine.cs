@@ -82,7 +82,7 @@ namespace UnityEngine
 
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 
-		public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
+		public static int RoundToInt(float f) => (int)Math.Round(f);
 	}
 
 	public static class Random
@@ -346,8 +346,8 @@ namespace UnityEngine
 			values.Clear();
 			if (File.Exists(path))
 				foreach (string line in File.ReadAllLines(path))
-					if (line.IndexOf('\t') is int tab && tab > 0)
-						values[line.Substring(0, tab)] = line.Substring(tab + 1);
+					if (line.Split('\t', 2) is { Length: 2 } pair)
+						values[pair[0]] = pair[1];
 		}
 
 		public static bool HasKey(string key) => values.ContainsKey(key);
