@@ -1,5 +1,6 @@
-// The scene as Unity would load it: the hierarchy of ../shared/scene.md made of the game's own
-// classes, with the values the inspector would hold. Engine scenes are not files here.
+// The scene as Unity would load it: the camera with the managers, UI Root with its panels, and the
+// prefabs, made of the game's own classes with the values the inspector would hold. Engine scenes
+// are not files here.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -47,7 +48,7 @@ public static class GameScene
 		Button(facebookOptions, "facebook_home_invite");
 		Button(facebookOptions, "facebook_home_share");
 		Button(facebookOptions, "home_twitter");
-		GameObject leaderboard = Child(menu.homePanel, "LeaderboardTopLeft");
+		GameObject leaderboard = Child(menu.homePanel, "LeaderboardTopLeft", false);
 		leaderboard.tag = "LeaderBoard";
 		Button(leaderboard, "leaderboard");
 		Button(leaderboard, "achivement");
@@ -117,7 +118,7 @@ public static class GameScene
 		foreach (string label in new[] { "MainTitle", "Score", "BestScore" })
 			Child(result, label).AddComponent<UILabel>();
 		Child(result, "BestTileSprite").AddComponent<UISprite>();
-		Child(result, "HardModeUnlock").AddComponent<UISprite>().spriteName = "bg_hard_mode_unlock";
+		Child(result, "HardModeUnlock", false).AddComponent<UISprite>().spriteName = "bg_hard_mode_unlock";
 		Button(result, "result_menu");
 		GameObject controls = Child(result, "ControlButtonWrapper");
 		Button(controls, "ResumeIcon", "result_resume");

@@ -85,13 +85,13 @@ public static class Program
 	static Transform GameBoard(string child) =>
 		GameScene.uiRoot.transform.FindChild("Panel - Game").FindChild("GameBoard").FindChild(child);
 
-	// Stands in for the renderer: each shown widget and button by its path, then the board.
+	// Stands in for the renderer: each shown widget and button by its path, the mode and board
+	// selectors by their x, then the board while it is shown.
 	public static string Screen()
 	{
 		var screen = new StringBuilder("--- screen ---\n");
 		Print(GameScene.uiRoot.transform, "", screen);
-		Transform game = GameScene.uiRoot.transform.FindChild("Panel - Game");
-		if (game.gameObject.activeSelf)
+		if (GameBoard("BoardTiles").gameObject.activeInHierarchy)
 			screen.Append(Board());
 		return screen.ToString();
 	}
@@ -109,6 +109,8 @@ public static class Program
 				shown += " \"" + label.text + "\"";
 			if (go.GetComponent<UISprite>() is UISprite sprite)
 				shown += " " + sprite.spriteName + (sprite.fillAmount < 1 ? " fill " + sprite.fillAmount.ToString("0.00") : "");
+			if (go.name.EndsWith("Selector"))
+				shown += " x " + go.transform.localPosition.x;
 			if (go.GetComponent<UIPopupList>() is UIPopupList popup)
 				shown += " " + popup.value;
 			if (go.GetComponent<ButtonId>() is ButtonId button)

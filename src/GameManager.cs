@@ -250,6 +250,7 @@ public class GameManager : MonoBehaviour {
         Utils.SetStatus(gameObject, true, iTween.Hash("childName", "screenshot"));
 		facebookManager.saveScreenshot ();
 #endif
+        gameStatus = GameStatus.processLose;
         scoreManager.submitScore (score, mGameMode, mBoardType);
         settingManager.clearSaveGame ();
         StartCoroutine (gameLose (score, maxTileLevel, 1));

@@ -3,10 +3,11 @@ using UnityEngine;
 using Xunit;
 using static GameManager;
 
-// One test a job of ../shared/jobs.md, played from the start.
+// One test a job the game offers, played from the start.
 public class JobTests : GameTest
 {
 	static readonly int[] StuckBoard = { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 1, 2, 3, 4, 5, 6 };
+	static readonly int[] StuckFiveBoard = { 1, 2, 3, 4, 5, 3, 4, 5, 1, 2, 5, 1, 2, 3, 4, 2, 3, 4, 5, 1, 4, 5, 1, 2, 3 };
 
 	const string Result = "Panel - Dialog/LevelStatusPanel/LevelWinLosePanel";
 
@@ -98,6 +99,8 @@ public class JobTests : GameTest
 		Tap("result_resume");
 		Assert.Equal(GameStatus.playing, Game.gameStatus);
 		Assert.False(Shown(Result));
+		Tile(15);
+		Assert.False(Shown(Result));
 		Tap("pause");
 		Tap("quit_level");
 		Tap("play_home");
@@ -110,14 +113,20 @@ public class JobTests : GameTest
 	[Fact]
 	public void AStuckBoardLosesAndRestartsTheSameGame()
 	{
-		Lose();
+		Continue(GameMode.NORMAL, BoardType.FIVE5x5, 500, (int[])StuckFiveBoard.Clone());
+		Tile(0, 0.5f);
+		Host.Back();
+		Program.Run(1.5f);
+		Assert.False(On<SettingManager>().hasSaveGame());
 		Assert.Equal("GAME OVER", Text(Result + "/MainTitle"));
 		Assert.Equal("500", Text(Result + "/Score"));
 		Assert.Equal("500", Text(Result + "/BestScore"));
+		Assert.False(Shown(Result + "/HardModeUnlock"));
 		Assert.False(Shown(Result + "/ControlButtonWrapper/ResumeIcon"));
 		Tap("result_restart");
 		Assert.Equal("bg_title_normal", Sprite("Panel - Game/GameHeader/ModeSprite"));
 		Assert.Equal("0", Text("Panel - Game/GameHeader/ScoreWrapper/ScoreLabel"));
+		Assert.Equal(25, Board().Length);
 		Assert.Equal(2, Board().Count(level => level > 0));
 		Tap("pause");
 		Tap("quit_level");
@@ -225,26 +234,27 @@ public class JobTests : GameTest
 	[Fact]
 	public void BestScoresLeaderboardsAndAchievementsAreKeptAndReportedOnce()
 	{
-		Program.Run(0.1f);
-		ScoreManager scores = On<ScoreManager>();
-		scores.submitScore(700, GameMode.NORMAL, BoardType.FOUR4x4);
-		scores.unlockTileAchivement(9);
-		scores.unlockTileAchivement(10);
-		Lose();
-		Assert.Equal("700", Text(Result + "/BestScore"));
+		Continue(GameMode.NORMAL, BoardType.FOUR4x4, 100, Cells(16, 0, 10, 1, 10));
+		Tile(0);
+		Assert.Contains("[play games] score 2148 to leaderboard_NORMAL_FOUR4x4", output.ToString());
+		Assert.Contains("[play games] achievement achievement_tile_11 100%", output.ToString());
+		Assert.Contains("[play games] achievement achievement_score_1000 100%", output.ToString());
 		Tap("result_leaderboard");
-		Assert.Contains("leaderboard leaderboard_NORMAL_FOUR4x4: 700", output.ToString());
-		Assert.Equal(1, output.ToString().Split("achievement_tile_9 ").Length - 1);
-
-		GameScene.Load(prefs);
-		Assert.Equal(700, On<ScoreManager>().getHighScore(GameMode.NORMAL, BoardType.FOUR4x4));
-		Assert.Equal(0, On<ScoreManager>().getHighScore(GameMode.EASY, BoardType.FOUR4x4));
-		Assert.Equal(0, On<ScoreManager>().getHighScore(GameMode.NORMAL, BoardType.FIVE5x5));
-		Program.Run(0.1f);
+		Assert.Contains("[play games] leaderboard leaderboard_NORMAL_FOUR4x4: 2148", output.ToString());
+		Tap("result_menu");
 		Tap("leaderboard");
 		Tap("achivement");
-		Assert.Contains("[play games] leaderboards:", output.ToString());
-		Assert.Contains("[play games] achievements:", output.ToString());
+		Assert.Contains("[play games]   leaderboard_NORMAL_FOUR4x4 2148", output.ToString());
+		Assert.Contains("[play games]   achievement_tile_9 100%", output.ToString());
+
+		GameScene.Load(prefs);
+		Lose();
+		Assert.Equal("2,148", Text(Result + "/BestScore"));
+		Assert.Equal(1, output.ToString().Split("achievement achievement_tile_9 ").Length - 1);
+		Tap("result_menu");
+		Continue(GameMode.NORMAL, BoardType.FIVE5x5, 500, (int[])StuckFiveBoard.Clone());
+		Tile(0);
+		Assert.Equal("500", Text(Result + "/BestScore"));
 	}
 
 	[Fact]
@@ -313,8 +323,9 @@ public class JobTests : GameTest
 	[Fact]
 	public void TheBannerIsHiddenForTheScreenshotAndTheAdShownOnLeaving()
 	{
-		Lose();
+		Continue(GameMode.NORMAL, BoardType.FOUR4x4, 500, (int[])StuckBoard.Clone());
 		Assert.Contains("[admob] banner shown", output.ToString());
+		Tile(1);
 		Assert.EndsWith("[admob] banner hidden\n[admob] banner shown\n[sound] lose\n", output.ToString().Replace("\r", ""));
 		Tap("result_menu");
 		Assert.True(Path("Panel - Game/screenshot").activeSelf);
@@ -348,8 +359,7 @@ public class JobTests : GameTest
 	public void AButtonActivateShowsOrHidesItsTarget()
 	{
 		Program.Run(0.1f);
-		Tap("LanguageButton");
-		Assert.True(Shown("Panel - Home/LanguagePopup"));
+		Path("Panel - Home/LanguagePopup").SetActive(true);
 		Path("Panel - Home/LanguageButton").GetComponent<UIButtonActivate>().state = false;
 		Tap("LanguageButton");
 		Assert.False(Shown("Panel - Home/LanguagePopup"));

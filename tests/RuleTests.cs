@@ -9,8 +9,11 @@ public class RuleTests : GameTest
 	const string Score = "Panel - Game/GameHeader/ScoreWrapper/ScoreLabel";
 	const string Result = "Panel - Dialog/LevelStatusPanel/LevelWinLosePanel";
 
-	// Full 4x4 boards: none has a straight merge; the first has a diagonal one.
-	static readonly int[] DiagonalBoard = { 6, 5, 1, 2, 5, 3, 4, 1, 1, 2, 7, 4, 3, 4, 1, 2 };
+	// Full 4x4 boards with no two equal tiles side by side: merges are left only on a down-left
+	// diagonal, a down-right diagonal, and by equal tiles one apart in a row.
+	static readonly int[] DiagonalBoard = { 6, 5, 1, 8, 5, 3, 4, 1, 1, 2, 7, 4, 3, 4, 1, 2 };
+	static readonly int[] RightDiagonalBoard = { 1, 2, 5, 6, 7, 1, 8, 9, 3, 4, 10, 2, 5, 6, 7, 8 };
+	static readonly int[] OneApartBoard = { 1, 2, 1, 3, 4, 5, 6, 7, 8, 9, 10, 4, 5, 6, 7, 8 };
 	static readonly int[] StuckWonBoard = { 1, 2, 3, 4, 5, 6, 7, 8, 11, 10, 1, 2, 3, 4, 5, 6 };
 
 	void Reload()
@@ -58,13 +61,15 @@ public class RuleTests : GameTest
 	[Fact]
 	public void ALossNeedsNoStraightAndForNormalNoDiagonalMerge()
 	{
-		Continue(GameMode.NORMAL, BoardType.FOUR4x4, 0, (int[])DiagonalBoard.Clone());
-		Tile(15);
-		Assert.False(Shown(Result));
-
-		Reload();
-		Continue(GameMode.HARD, BoardType.FOUR4x4, 0, (int[])DiagonalBoard.Clone());
-		Tile(15);
+		var games = new[] { (GameMode.NORMAL, DiagonalBoard, false), (GameMode.NORMAL, RightDiagonalBoard, false),
+			(GameMode.NORMAL, OneApartBoard, false), (GameMode.HARD, DiagonalBoard, true) };
+		foreach ((GameMode mode, int[] board, bool lost) in games)
+		{
+			Reload();
+			Continue(mode, BoardType.FOUR4x4, 0, (int[])board.Clone());
+			Tile(15);
+			Assert.Equal(lost, Shown(Result));
+		}
 		Assert.Equal("GAME OVER", Text(Result + "/MainTitle"));
 	}
 
@@ -85,16 +90,18 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
-	public void AMoveSpawnsOneTileOnSmallBoardsAndTwoOnSixBySix()
+	public void ABiggerBoardNeedsOneMoreMergeForAComboAndSixBySixSpawnsTwoTiles()
 	{
-		var sizes = new[] { (BoardType.FOUR4x4, 16, 2), (BoardType.FIVE5x5, 25, 2), (BoardType.SIX6x6, 36, 3) };
-		foreach ((BoardType type, int cells, int tiles) in sizes)
-		{
-			Reload();
-			Continue(GameMode.EASY, type, 0, Cells(cells, 0, 1));
-			Tile(1);
-			Assert.Equal(tiles, Board().Count(level => level > 0));
-		}
+		Continue(GameMode.EASY, BoardType.FIVE5x5, 0, Cells(25, 0, 1, 2, 1, 6, 2));
+		Tile(1);
+		Assert.Equal(3, Board()[1]);
+		Assert.Equal(2, Board().Count(level => level > 0));
+		Assert.DoesNotContain("[sound] combo", output.ToString());
+
+		Reload();
+		Continue(GameMode.EASY, BoardType.SIX6x6, 0, Cells(36, 0, 1));
+		Tile(1);
+		Assert.Equal(3, Board().Count(level => level > 0));
 	}
 
 	[Fact]
