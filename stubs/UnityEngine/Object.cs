@@ -235,7 +235,6 @@ namespace UnityEngine
 	{
 		internal Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
-		Vector3 rotation;
 
 		public Vector3 localPosition { get; set; }
 
@@ -274,9 +273,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void Rotate(float xAngle, float yAngle, float zAngle)
-		{
-			rotation = new Vector3(rotation.x + xAngle, rotation.y + yAngle, rotation.z + zAngle);
-		}
+		// Nothing is drawn, so a turn changes nothing that is seen.
+		public void Rotate(float xAngle, float yAngle, float zAngle) { }
 	}
 }
