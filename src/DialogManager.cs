@@ -189,7 +189,7 @@ public class DialogManager : MonoBehaviour {
 		if(isReverse == false) {
 			Utils.SetStatus(this.socialOptions.gameObject, true, null);
 		} else if (this.socialOptions.fillAmount > 0){
-			from = 1.0f;
+			from = this.socialOptions.fillAmount;
 			to = 0.0f;
 		} else {
 			return;

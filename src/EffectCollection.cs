@@ -113,6 +113,7 @@ public class EffectCollection : MonoBehaviour {
 		int increment = this.effects [0].number;
 		if (this.effectLevel > 1) {
 			startIndex = this.getTotalNumber(this.effectLevel - 1);
+			findIndex = startIndex;
 			increment = this.getTotalNumber(this.effectLevel);
 		} 
 		 
@@ -129,8 +130,7 @@ public class EffectCollection : MonoBehaviour {
 			}
 		}
 		
-		// findIndex starts at 0, so if no slot in a higher tier has time above 0, slot 0 of the
-		// first tier is returned.
+		// If no slot in the tier has time above 0, the tier's first slot is returned.
 		return this.lists[findIndex];
 	}
 	

@@ -181,9 +181,9 @@ public class FacebookManager : MonoBehaviour {
 		if (!FB.IsLoggedIn && result != null)
 			return;
 
-		menuManager.showHomeLoading();
 		// This shares the last screenshot taken by saveScreenshot.
 		if (screenshot != null){
+			menuManager.showHomeLoading();
 			//	form data carrying the screenshot and the message
 			WWWForm form = new WWWForm();
 			form.AddBinaryData("source", screenshot, "MagnetBlocksScore.png");
@@ -218,6 +218,7 @@ public class FacebookManager : MonoBehaviour {
 				tex.Apply();
 
 				screenshot = tex.EncodeToPNG();
+				Destroy(tex);
 
 				gameManager.hideScreenshotAd();
 	}

@@ -9,7 +9,7 @@ public class FacebookScore {
 	/// <summary>
 	/// This formats a score entry for logging.
 	/// </summary>
-	public string ToString(){
+	public override string ToString(){
 		return "id = " + id + " ranking = " + ranking.ToString() + " name = " + name + " score " + score.ToString();
 	}
 }

@@ -341,6 +341,7 @@ public class GameManager : MonoBehaviour {
 
 	public void updateProgress (int tileLevel) {
 		if (currentTileLevel >= tileLevel || tileLevel > targetTileLevel) { return; }
+		currentTileLevel = tileLevel;
 
 		Utils.SetText (progressSign, tileLevel.ToString(), iTween.Hash("childName", "ProgressText"));
 

@@ -170,7 +170,7 @@ public class HardGamePlay : BaseGamePlay {
 								//	check if it was passed by another to change the sequences
 								k = 0;
 								var hastPassed = true;
-								do{
+								while (k < i && k < j){
 									if (hastPassed == true && firstSequences[k]%10 == firstSequences[i]%10){
 										hastPassed = false;
 									}
@@ -178,7 +178,7 @@ public class HardGamePlay : BaseGamePlay {
 										hastPassed = false;
 									}
 									k++;
-								}while (k < i && k < j);
+								}
 								// The swap happens only if no earlier tile in the list comes from
 								// either side. Otherwise that earlier tile would block their path.
 								if (hastPassed == true){
@@ -233,8 +233,8 @@ public class HardGamePlay : BaseGamePlay {
 					mergeable = true;
 					routine = tapIndex; 	// this is the sudden end to break process
 				}
-				if (boards[routine] != boards[from] && boards[routine] > 0){
-					routine = tapIndex; 	// blocked by a different tile
+				if (boards[routine] > 0){
+					routine = tapIndex; 	// blocked by a different tile or one that already merged
 				}
 			}while(routine != tapIndex); 	// keep iterate until reach the tapped tile
 

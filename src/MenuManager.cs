@@ -97,6 +97,7 @@ public class MenuManager : MonoBehaviour {
 	void OnAuthCB(bool result) {
 		Debug.Log("GPGUI: Got Login Response: " + Social.localUser.authenticated);
 		if (Social.localUser.authenticated) {
+			Utils.SetStatus (homePanel, true, iTween.Hash ("childName", "LeaderboardTopLeft"));
 			Social.LoadAchievements(OnLoadAC);
 			Social.LoadAchievementDescriptions(OnLoadACDesc);
 		}

@@ -187,7 +187,7 @@ public class NormalGamePlay : BaseGamePlay
 						if(tileLevelA == tileLevelB && notSpaceDirs[i]%10 != notSpaceDirs[j]%10){
 							int k=0;
 							bool isOk = true;
-							do{
+							while(k < i && k < j){
 								if(isOk && notSpaceDirs[k] % 10 == notSpaceDirs[i] % 10){
 									isOk = false;
 								}
@@ -196,7 +196,7 @@ public class NormalGamePlay : BaseGamePlay
 									isOk = false;
 								}
 								k++;
-							}while(k < i && k < j);
+							}
 							
 							// Swapping the matched pair to the front makes those two equal tiles
 							// move first, so they can merge with each other before other lines
@@ -247,7 +247,7 @@ public class NormalGamePlay : BaseGamePlay
 					move = tapIndex;
 				}
 				
-				if(boards[move] != boards[distanceTile] && boards[move]>0){
+				if(boards[move]>0){
 					move = tapIndex;	
 				}	
 			}while(move != tapIndex);
@@ -336,6 +336,8 @@ public class NormalGamePlay : BaseGamePlay
 			boards[tapIndex] ++;
 			turnMergeArray[tapIndex]++;
 			moveCount ++;
+			mMergeCount ++;
+			oneMoveScore += Mathf.FloorToInt(Mathf.Pow(2, boards[tapIndex]));
 		}
 		
 		// Distant tiles are pulled only when a neighbour merge happened, since processTileClick

@@ -79,6 +79,23 @@ public class JobTests : GameTest
 		Assert.Equal("2", Text("Panel - Game/GameBoard/ProgressSign/ProgressText"));
 		Assert.Contains("[sound] tap", output.ToString());
 		Assert.Contains("[sound] merge", output.ToString());
+
+		// A tile that merged this move blocks an equal one sliding behind it, in both modes.
+		foreach (GameMode mode in new[] { GameMode.NORMAL, GameMode.HARD })
+		{
+			GameScene.Load(prefs);
+			Continue(mode, BoardType.FIVE5x5, 0, Cells(25, 0, 3, 5, 2, 10, 2, 15, 3, 20, 1));
+			Tile(20);
+			Assert.Equal((3, 3, 3), (Board()[5], Board()[10], Board()[15]));
+			Assert.Equal("8", Text("Panel - Game/GameHeader/ScoreWrapper/ScoreLabel"));
+		}
+
+		// On EASY a neighbour equal to the tapped cell merges in last and scores too.
+		GameScene.Load(prefs);
+		Continue(GameMode.EASY, BoardType.FOUR4x4, 0, Cells(16, 4, 3, 9, 2, 13, 2));
+		Tile(5);
+		Assert.Equal((4, 0), (Board()[5], Board()[4]));
+		Assert.Equal("24", Text("Panel - Game/GameHeader/ScoreWrapper/ScoreLabel"));
 	}
 
 	[Fact]
