@@ -85,28 +85,28 @@ public class HardGamePlay : BaseGamePlay {
 
 			//  right -> left
 			//  check the tiles of each row to be mergable
-			int[] stitches1;
+			int[] rowArray;
 			// Row and column scans use rowLength and colLength together, which is fine only
 			// because boards are square.
 			for (var i = 0; i < rowLength; i++){
-				stitches1 = new int[colLength];
+				rowArray = new int[colLength];
 				for (var j = 0; j < colLength; j++){
-					stitches1[j] = colLength * i + (colLength - 1 - j);
+					rowArray[j] = colLength * i + (colLength - 1 - j);
 				}
-				mergeable = mergeable || checkMergableStraight(stitches1, false);
+				mergeable = mergeable || checkMergableStraight(rowArray, false);
 				if (mergeable)
 					return;
 			}
 
 			//  top <= > bottom
 			//  check the tiles of each column to be mergable
-			int[] stitches2;
+			int[] colArray;
 			for (var i = 0; i < rowLength; i++){
-				stitches2 = new int[colLength];
+				colArray = new int[colLength];
 				for (var j = 0; j < colLength; j++){
-					stitches2[j] = i + colLength * j;
+					colArray[j] = i + colLength * j;
 				}
-				mergeable = mergeable || checkMergableStraight(stitches2, false);
+				mergeable = mergeable || checkMergableStraight(colArray, false);
 				if (mergeable)
 					return;
 			}
@@ -132,8 +132,8 @@ public class HardGamePlay : BaseGamePlay {
 		var firstSequences = new List<int>();
 		for (i = 0; i < rowLength + colLength - 2; i++){
 			// Only occupied cells are kept, and they stay in order from nearest to farthest.
-			var temp3 = Mathf.FloorToInt(moveArray[tapIndex, i] * 1f/10f);
-			if (boards[temp3] > 0){
+			var distanceTile = Mathf.FloorToInt(moveArray[tapIndex, i] * 1f/10f);
+			if (boards[distanceTile] > 0){
 				firstSequences.Add(moveArray[tapIndex, i]);
 			}
 		}
@@ -159,13 +159,13 @@ public class HardGamePlay : BaseGamePlay {
 			if (size >= 3){
 				//	bring two tiles of equal value coming from different directions
 				//	to the front of the sequences
-				var temp1 = -1;
-				var temp2 = -2;
+				var tileLevelA = -1;
+				var tileLevelB = -2;
 				for (i = 0; i < size - 1; i++){
-					temp1 = boards[Mathf.FloorToInt(firstSequences[i] * 1f/10f)]; 
+					tileLevelA = boards[Mathf.FloorToInt(firstSequences[i] * 1f/10f)]; 
 					for (j = i + 1; j < size; j++){
-						temp2 = boards[Mathf.FloorToInt(firstSequences[j] * 1f/10f)];
-						if (temp1 == temp2){
+						tileLevelB = boards[Mathf.FloorToInt(firstSequences[j] * 1f/10f)];
+						if (tileLevelA == tileLevelB){
 							if (firstSequences[i]%10 != firstSequences[j]%10){
 								//	check if it was passed by another to change the sequences
 								k = 0;
@@ -203,7 +203,7 @@ public class HardGamePlay : BaseGamePlay {
 			var from = Mathf.FloorToInt(firstSequences[i] * 1f/10f);
 			//  step 2: get the direction digit
 			var direction = firstSequences[i] % 10; // result direction 0 or 1 or 2 or 3
-			var routine = from;
+			var cell = from;
 			var to = from;  // we will cache this value in turn clip board when moving to the end
 			var mergeable = false;
 			do{
@@ -211,32 +211,32 @@ public class HardGamePlay : BaseGamePlay {
 				case 0:
 					// The direction is where the tile sits, so a tile above (0) steps down toward
 					// the tap.
-					routine += colLength;
+					cell += colLength;
 					break;
 				case 1:
-					routine -= colLength;
+					cell -= colLength;
 					break;
 				case 2:
-					routine++;
+					cell++;
 					break;
 				case 3:
-					routine--;
+					cell--;
 					break;
 				}
 				// The tapped cell is checked before the loop test, so the tap cell itself can be
 				// the destination.
-				if (boards[routine] == 0){
-					to = routine;
+				if (boards[cell] == 0){
+					to = cell;
 				}
-				if (boards[routine] == boards[from] && turnMergeArray[routine] < maxMerge){
-					to = routine;
+				if (boards[cell] == boards[from] && turnMergeArray[cell] < maxMerge){
+					to = cell;
 					mergeable = true;
-					routine = tapIndex; 	// this is the sudden end to break process
+					cell = tapIndex; 	// this is the sudden end to break process
 				}
-				if (boards[routine] > 0){
-					routine = tapIndex; 	// blocked by a different tile or one that already merged
+				if (boards[cell] > 0){
+					cell = tapIndex; 	// blocked by a different tile or one that already merged
 				}
-			}while(routine != tapIndex); 	// keep iterate until reach the tapped tile
+			}while(cell != tapIndex); 	// keep iterate until reach the tapped tile
 
 			if (from != to){
 				turnMove(from, to);

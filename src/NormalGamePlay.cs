@@ -28,7 +28,6 @@ public class NormalGamePlay : BaseGamePlay
 		isMerged = false;
 		mMergeCount = 0;
 		oneMoveScore = 0;
-		int i1;
 		bool isEmptyTile = boards[tapIndex] == 0;
 		
 		int aroundMergableCount = 0;
@@ -91,8 +90,8 @@ public class NormalGamePlay : BaseGamePlay
 			bool checkMergable = false;
 			for(int j=0; j<rowLength; j++){
 				int[] rowArray = new int[colLength];
-				for(i1 = 0; i1<colLength; i1++){
-					rowArray[i1] = colLength*j + (colLength-1-i1);
+				for(int k = 0; k<colLength; k++){
+					rowArray[k] = colLength*j + (colLength-1-k);
 				}
 				
 				checkMergable = checkMergable || checkMergableStraight(rowArray, true);
@@ -104,8 +103,8 @@ public class NormalGamePlay : BaseGamePlay
 
 			for(int j=0; j<rowLength; j++){
 				int[] colArray = new int[colLength];
-				for(i1 = 0; i1<colLength; i1++){
-					colArray[i1] = j + colLength*i1;
+				for(int k = 0; k<colLength; k++){
+					colArray[k] = j + colLength*k;
 				}
 				
 				checkMergable = checkMergable || checkMergableStraight(colArray, true);
@@ -216,41 +215,41 @@ public class NormalGamePlay : BaseGamePlay
 		for(i=0; i<notSpaceDirs.Count; i++){
 			int distanceTile = Mathf.FloorToInt(notSpaceDirs[i]*1f/10f);
 			int direction = notSpaceDirs[i] % 10;
-			int move = distanceTile;
+			int cell = distanceTile;
 			int toTile = distanceTile;
 			bool isMerge = false;
 			
 			// Steps from the far tile toward the tapped cell, keeping the last empty cell or
-			// stopping at an equal tile still under maxMerge; setting move to tapIndex ends the
+			// stopping at an equal tile still under maxMerge; setting cell to tapIndex ends the
 			// loop.
 			do{
 				switch(direction){
 				case 0 :
-					move += colLength;
+					cell += colLength;
 					break;
 				case 1 :
-					move -= colLength;
+					cell -= colLength;
 					break;
 				case 2 :
-					move ++;
+					cell ++;
 					break;
 				case 3 :
-					move --;
+					cell --;
 					break;
 				}
-				if(boards[move] == 0){
-					toTile = move;
+				if(boards[cell] == 0){
+					toTile = cell;
 				}
-				if(boards[move] == boards[distanceTile] && turnMergeArray[move] < maxMerge){
-					toTile = move;
+				if(boards[cell] == boards[distanceTile] && turnMergeArray[cell] < maxMerge){
+					toTile = cell;
 					isMerge = true;
-					move = tapIndex;
+					cell = tapIndex;
 				}
 				
-				if(boards[move]>0){
-					move = tapIndex;	
+				if(boards[cell]>0){
+					cell = tapIndex;	
 				}	
-			}while(move != tapIndex);
+			}while(cell != tapIndex);
 			
 			if(distanceTile != toTile){
 				turnMove(distanceTile, toTile);
