@@ -201,7 +201,7 @@ public abstract class BaseGamePlay{
 				// Landing on the same row as the previous cell means it wrapped past column 0, so
 				// it and every later cell on that line become -1.
 				if (y > 0 && (index >= rowLength*colLength || 
-				    Mathf.FloorToInt(index / colLength) == Mathf.FloorToInt(diagonalLeftArray[lineCount, y - 1] / colLength) ||
+				    index / colLength == diagonalLeftArray[lineCount, y - 1] / colLength ||
 				    diagonalLeftArray[lineCount, y - 1] == -1))
 				{
 					diagonalLeftArray[lineCount, y] = -1;
@@ -218,7 +218,7 @@ public abstract class BaseGamePlay{
 			for (int y = 0; y < min; y++){
 				int index = x + y * (colLength - 1);
 				if (y > 0 && (index >= rowLength*colLength || 
-				              Mathf.FloorToInt(index / colLength) == Mathf.FloorToInt(diagonalLeftArray[lineCount, y - 1] / colLength) ||
+				              index / colLength == diagonalLeftArray[lineCount, y - 1] / colLength ||
 				              diagonalLeftArray[lineCount, y - 1] == -1)){
 					diagonalLeftArray[lineCount, y] = -1;
 				}else{
@@ -242,7 +242,7 @@ public abstract class BaseGamePlay{
 				if (diagonalLeftArray[i, j] == -1)
 					diagonalRightArray[i, j] = -1;
 				else
-					diagonalRightArray[i, j] = (Mathf.FloorToInt(diagonalLeftArray[i, j]/colLength) + 1)*colLength - diagonalLeftArray[i, j]%colLength - 1;
+					diagonalRightArray[i, j] = (diagonalLeftArray[i, j]/colLength + 1)*colLength - diagonalLeftArray[i, j]%colLength - 1;
 			}
 		}
 	}
@@ -265,16 +265,16 @@ public abstract class BaseGamePlay{
 					moveArray[i, temp] = (i + colLength * j)*10+1;
 					temp++;
 				}
-				int row = Mathf.FloorToInt(i/colLength);
+				int row = i/colLength;
 				// The same-row check stops a left or right step from wrapping onto the next or
 				// previous row.
-				if (i - j >= 0 && Mathf.FloorToInt((i - j)/colLength) == row){
+				if (i - j >= 0 && (i - j)/colLength == row){
 					moveArray[i, temp] = (i - j)*10+2;
 					temp++;
 				}
 				// Once i+j leaves the board it lands on a later row, so no index past the end is
 				// ever written.
-				if (Mathf.FloorToInt((i + j)/colLength) == row){
+				if ((i + j)/colLength == row){
 					moveArray[i, temp] = (i + j)*10+3;
 					temp++;
 				}
@@ -309,8 +309,8 @@ public abstract class BaseGamePlay{
 			// parity is mixed in to keep a checkerboard. On odd widths, i%2 already alternates
 			// between rows.
 			if (colLength % 2 == 0){
-				if ((Mathf.CeilToInt(i/colLength) % 2 == 0 && i % 2 == 1) ||
-				    (Mathf.CeilToInt(i/colLength) % 2 == 1 && i % 2 == 0)){
+				if ((i/colLength % 2 == 0 && i % 2 == 1) ||
+				    (i/colLength % 2 == 1 && i % 2 == 0)){
 					sprite.spriteName = "bg_board_even";
 				}
 			}else{
@@ -444,12 +444,12 @@ public abstract class BaseGamePlay{
 			around[1] = tapIndex + colLength;
 			count++;
 		}
-		var row = Mathf.FloorToInt(tapIndex/colLength);
-		if (tapIndex - 1 >= 0 && Mathf.FloorToInt((tapIndex - 1)/colLength) == row){
+		var row = tapIndex/colLength;
+		if (tapIndex - 1 >= 0 && (tapIndex - 1)/colLength == row){
 			around[2] = tapIndex - 1;
 			count++;
 		}
-		if (Mathf.FloorToInt((tapIndex + 1)/colLength) == row){
+		if ((tapIndex + 1)/colLength == row){
 			around[3] = tapIndex + 1;
 			count++;
 		}
@@ -562,7 +562,7 @@ public abstract class BaseGamePlay{
 
 			if (!checkSole)
 				continue;
-			if (i < Mathf.FloorToInt(sequences.Length/2)){
+			if (i < sequences.Length/2){
 				if (boards[sequences[i]] > 0 && 
 				    boards[sequences[i]] == boards[sequences[i + 2]] &&
 				    boards[sequences[i + 1]] == boards[sequences[i]] + 1)

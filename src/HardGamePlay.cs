@@ -132,7 +132,7 @@ public class HardGamePlay : BaseGamePlay {
 		var firstSequences = new List<int>();
 		for (i = 0; i < rowLength + colLength - 2; i++){
 			// Only occupied cells are kept, and they stay in order from nearest to farthest.
-			var distanceTile = Mathf.FloorToInt(moveArray[tapIndex, i] * 1f/10f);
+			var distanceTile = moveArray[tapIndex, i]/10;
 			if (boards[distanceTile] > 0){
 				firstSequences.Add(moveArray[tapIndex, i]);
 			}
@@ -162,9 +162,9 @@ public class HardGamePlay : BaseGamePlay {
 				var tileLevelA = -1;
 				var tileLevelB = -2;
 				for (i = 0; i < size - 1; i++){
-					tileLevelA = boards[Mathf.FloorToInt(firstSequences[i] * 1f/10f)]; 
+					tileLevelA = boards[firstSequences[i]/10]; 
 					for (j = i + 1; j < size; j++){
-						tileLevelB = boards[Mathf.FloorToInt(firstSequences[j] * 1f/10f)];
+						tileLevelB = boards[firstSequences[j]/10];
 						if (tileLevelA == tileLevelB){
 							if (firstSequences[i]%10 != firstSequences[j]%10){
 								//	check if it was passed by another to change the sequences
@@ -200,7 +200,7 @@ public class HardGamePlay : BaseGamePlay {
 		//  and merge after get awared about the sequences of move tab
 		for (i = 0; i < firstSequences.Count; i++){
 			//  step 1: get the current position of the tile
-			var from = Mathf.FloorToInt(firstSequences[i] * 1f/10f);
+			var from = firstSequences[i]/10;
 			//  step 2: get the direction digit
 			var direction = firstSequences[i] % 10; // result direction 0 or 1 or 2 or 3
 			var cell = from;

@@ -148,7 +148,7 @@ public class NormalGamePlay : BaseGamePlay
 		for(i=0; i<rowLength+colLength-2; i++){
 			// moveArray entries pack a cell and a direction as cell*10 + direction, so 231 means
 			// cell 23 pulled in direction 1; division recovers the cell and % 10 the direction.
-			int distanceTile = Mathf.FloorToInt(moveArray[tapIndex, i]*1f/10f);
+			int distanceTile = moveArray[tapIndex, i]/10;
 			if(boards[distanceTile] > 0){
 				notSpaceDirs.Add(moveArray[tapIndex, i]);
 			}
@@ -180,9 +180,9 @@ public class NormalGamePlay : BaseGamePlay
 				int tileLevelA = -1;
 				int tileLevelB = -2;
 				for(i=0; i<notSpaceDirsSize-1; i++){
-					tileLevelA = boards[Mathf.FloorToInt(notSpaceDirs[i]*1f/10f)];
+					tileLevelA = boards[notSpaceDirs[i]/10];
 					for(j=i+1; j<notSpaceDirsSize; j++){
-						tileLevelB = boards[Mathf.FloorToInt(notSpaceDirs[j]*1f/10f)];
+						tileLevelB = boards[notSpaceDirs[j]/10];
 						if(tileLevelA == tileLevelB && notSpaceDirs[i]%10 != notSpaceDirs[j]%10){
 							int k=0;
 							bool isOk = true;
@@ -213,7 +213,7 @@ public class NormalGamePlay : BaseGamePlay
 		}
 		
 		for(i=0; i<notSpaceDirs.Count; i++){
-			int distanceTile = Mathf.FloorToInt(notSpaceDirs[i]*1f/10f);
+			int distanceTile = notSpaceDirs[i]/10;
 			int direction = notSpaceDirs[i] % 10;
 			int cell = distanceTile;
 			int toTile = distanceTile;

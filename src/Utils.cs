@@ -16,19 +16,19 @@ public static class Utils
 		{
 			float startX = -226;
 			float startY = 200;
-			return new Vector3((startX + 148 * (boardIndex % 4)) * 1f, (startY - Mathf.FloorToInt(boardIndex / 4) * 148) * 1f);
+			return new Vector3(startX + 148 * (boardIndex % 4), startY - boardIndex / 4 * 148);
 		}
 		else if (rowLength == 5 && collength == 5)
 		{
 			float startX = -238;
 			float startY = 212;
-			return new Vector3((startX + 117 * (boardIndex % 5)) * 1f, (startY - Mathf.FloorToInt(boardIndex / 5) * 117) * 1f);
+			return new Vector3(startX + 117 * (boardIndex % 5), startY - boardIndex / 5 * 117);
 		}
 		else if (rowLength == 6 && collength == 6)
 		{
 			float startX = -248;
 			float startY = 223;
-			return new Vector3((startX + 98 * (boardIndex % 6)) * 1f, (startY - Mathf.FloorToInt(boardIndex / 6) * 98) * 1f);
+			return new Vector3(startX + 98 * (boardIndex % 6), startY - boardIndex / 6 * 98);
 		}
 		return Vector3.zero;
 	}
