@@ -87,8 +87,8 @@ public class MenuManager : MonoBehaviour {
 		} else {
 			Utils.SetStatus (homePanel, false, iTween.Hash ("childName", "LeaderboardTopLeft"));
 			GameObject[] GPGObjects = GameObject.FindGameObjectsWithTag("LeaderBoard");
-			foreach (GameObject key in GPGObjects) {
-				Destroy(key);
+			foreach (GameObject leaderboardObject in GPGObjects) {
+				Destroy(leaderboardObject);
 			}
 		}
 #endif
@@ -219,12 +219,12 @@ public class MenuManager : MonoBehaviour {
 		Utils.SetStatus (mainBackground, false, iTween.Hash ("childName", "Loading"));
 		Utils.SetStatus (levelDialogPanel.transform.FindChild ("Wifi").gameObject , false, iTween.Hash ("childName", "Loading"));
 
-		GameObject setting = mainBackground;
+		GameObject loadedParent = mainBackground;
 		if (!homePanel.activeSelf) {			
-			setting = levelDialogPanel.transform.FindChild ("Wifi").gameObject ;
+			loadedParent = levelDialogPanel.transform.FindChild ("Wifi").gameObject ;
 		}
 
-		GameObject loadedWrapper = setting.transform.FindChild ("Loaded").gameObject;
+		GameObject loadedWrapper = loadedParent.transform.FindChild ("Loaded").gameObject;
 		loadedWrapper.SetActive (true);		
 	    StartCoroutine (setLoadedDeactive (loadedWrapper, 2f));
 	}
